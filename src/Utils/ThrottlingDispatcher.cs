@@ -9,16 +9,18 @@ public class ThrottlingDispatcher : IDisposable
     private SemaphoreSlim SemaphoreSlim { get; } = new SemaphoreSlim(1, 1);
 
     /// <summary>
-    /// The semaphore has a single slot, so actions run one at a time. The result is false only when
+    /// The semaphore has a single slot, so actions run one at a time. The slot is asked for at dispatch,
+    /// so a WaitAsync called afterwards waits for this action. The result is false only when
     /// the action threw and throwOnError is false.
     /// </summary>
     public Task<bool> InvokeAsync(Action action, bool throwOnError = true)
     {
+        var slot = SemaphoreSlim.WaitAsync();
         return Task.Run(async () =>
             {
                 try
                 {
-                    await SemaphoreSlim.WaitAsync();
+                    await slot;
                     action();
                     return true;
                 }
@@ -49,8 +51,8 @@ public class ThrottlingDispatcher : IDisposable
     /// <returns></returns>
     public async Task WaitAsync()
     {
-        // Takes the slot and hands it straight back, so this completes once the running action has
-        // finished.
+        // Takes the slot and hands it straight back, so this completes once the actions dispatched
+        // before it have finished.
         try
         {
             await SemaphoreSlim.WaitAsync();

@@ -59,5 +59,12 @@ public class ThrottlingDispatcherTests
         await wait.WaitAsync(TimeSpan.FromMinutes(1));
         Assert.True(finished);
         await action;
+
+        // Waiting straight after a dispatch still waits for that action.
+        var ran = false;
+        var next = dispatcher.InvokeAsync(() => ran = true);
+        await dispatcher.WaitAsync().WaitAsync(TimeSpan.FromMinutes(1));
+        Assert.True(ran);
+        await next;
     }
 }
