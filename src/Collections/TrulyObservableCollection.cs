@@ -36,6 +36,17 @@ public class TrulyObservableCollection<T> : ObservableCollection<T>
         }
     }
 
+    protected override void ClearItems()
+    {
+        // Clear raises Reset with no old items, so the items are unhooked here.
+        foreach (var item in Items)
+        {
+            item.PropertyChanged -= HandleItemPropertyChanges;
+        }
+
+        base.ClearItems();
+    }
+
     private void HandleItemPropertyChanges(object? sender, PropertyChangedEventArgs e)
     {
         // If any property changes on inner item, we need to notify the collection about this

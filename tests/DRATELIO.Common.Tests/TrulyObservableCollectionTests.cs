@@ -35,5 +35,11 @@ public class TrulyObservableCollectionTests
         first.Change();
 
         Assert.Equal(0, Assert.Single(events).NewStartingIndex);
+
+        collection.Clear();
+        events.Clear();
+        first.Change();
+
+        Assert.Empty(events);
     }
 }
